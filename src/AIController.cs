@@ -210,11 +210,11 @@ public class AIController : SnakeController
 		
 		if (border.position.x == 0)
 		{
-			distance = Mathf.Abs(border.position.y) - snake.position.y;
+			distance = Mathf.Abs(border.position.y) - Mathf.Abs(snake.position.y);
 		}
 		else if (border.position.y == 0)
 		{
-			distance = Mathf.Abs(border.position.x) - snake.position.x;
+			distance = Mathf.Abs(border.position.x) - Mathf.Abs(snake.position.x);
 		}
 
 		return distance;

@@ -94,6 +94,8 @@ public class GameController : UnityEngine.MonoBehaviour
         playerName = GameManager.instance.playerName;
         player = Snake.Create(snakeParent, playerName, skin, GameManager.instance.playerSkill.name, GameManager.instance.RandomPosition(), true, true);
         snakes.Add(player);
+        GameManager.instance.OnGameStart();
+        GameManager.instance.ResetReviveCount();
 
         if (GameManager.instance.IsBraveMode())
         {

@@ -305,7 +305,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void LoadPrefabs() {
-		prefabs = new Dictionary<string, GameObject>();
+		this.prefabs = new Dictionary<string, GameObject>();
 		var prefabs = Resources.LoadAll<GameObject>("Prefabs");
 		foreach (var prefab in prefabs) {
 			// Dictionary.Add throws on a duplicate asset name, so names under Resources/Prefabs

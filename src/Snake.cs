@@ -578,7 +578,7 @@ public class Snake : MonoBehaviour
 			for (; i < length - 1; ++i)
 			{
 				lastBody = lastBody.nextBody;
-				lastBody.sprite = skin.GetBodySprite(i, length);
+				lastBody.sprite = skin.GetBodySprite(i + 1, length);
 			}
 		}
 		

@@ -1,0 +1,12 @@
+// Stands in for Unity IAP's PurchaseFailureReason.
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable,
+        ProductUnavailable,
+        PaymentDeclined,
+        UserCancelled,
+        Unknown
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for UnityEngine.SceneManagement: scenes are the layouts registered with Engine.RegisterScene.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; }
+        internal Scene(string name) { this.name = name; }
+    }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() => new Scene(Engine.activeScene);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            if (!Engine.HasScene(sceneName))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                return null;
+            }
+            var op = new AsyncOperation();
+            Engine.QueueLoad(sceneName, op);
+            return op;
+        }
+    }
+}

@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Job 15: UI components, from the player and on objects of a scene the player started.
+public class UiComponentTests : Play
+{
+	List<string> log = new List<string>();
+
+	float Fill => Find("Canvas/RevivePanel/ReliveTime/Circle").GetComponent<Image>().fillAmount;
+
+	string Text(string path) => Find(path).GetComponent<Text>().text;
+
+	[Fact]
+	public void ReviveCountdownFillsDownThenGameOverCountsTheScoreUp()
+	{
+		Config("\"reviveMinTime\": 0");
+		Start();
+		Random.InitState(3);
+		GameManager.instance.playerOnly = true;
+		Do("click Canvas/Play", "wait 1", "axis 1 0");
+		for (int i = 0; i < 300 && GameObject.Find("Canvas/RevivePanel") == null; i++) Do("wait 0.1");
+		Do("wait 1.5");
+		Assert.InRange(Fill, 0.6f, 0.75f);
+		Assert.Equal("4", Text("Canvas/RevivePanel/ReliveTime/Text"));
+		Do("wait 2");
+		Assert.InRange(Fill, 0.2f, 0.35f);
+		Assert.Equal("2", Text("Canvas/RevivePanel/ReliveTime/Text"));
+		for (int i = 0; i < 20 && GameObject.Find("Canvas/GameOverPanel") == null; i++) Do("wait 0.1");
+		int score = GameController.GetInstance().player.score;
+		Assert.True(score > 1);
+		var number = Find("Canvas/GameOverPanel/Score").GetComponent<NumberText>();
+		number.onChanged.AddListener(() => log.Add("changed " + number.number));
+		Do("wait 0.4");
+		Assert.InRange(int.Parse(Text("Canvas/GameOverPanel/Score")), 1, score - 1);
+		Do("wait 1");
+		Assert.Equal(new[] { "changed " + score }, log);
+		Assert.Equal(score.ToString(), Text("Canvas/GameOverPanel/Score"));
+		Assert.Equal("0", Text("Canvas/GameOverPanel/Kills"));
+	}
+
+	float start;
+
+	string Since() => System.Math.Round(Time.time - start, 2).ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+	T Add<T>(string name) where T : Tween
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(Find("Canvas").transform, false);
+		go.AddComponent<Image>();
+		new GameObject("Text").AddComponent<Text>().transform.SetParent(go.transform, false);
+		var tween = go.AddComponent<T>();
+		tween.onComplete.AddListener(g => log.Add(name + " " + Since()));
+		tween.onAllComplete.AddListener(g => log.Add(name + " all " + Since()));
+		return tween;
+	}
+
+	[Fact]
+	public void TweensPlayOnStartWithDelayLoopsAndEvents()
+	{
+		Start("Home");
+		start = Time.time;
+		var move = Add<TweenMove>("move");
+		move.position = new Vector3(10, 0, 0);
+		move.delay = 0.5f;
+		move.destroyOnComplete = true;
+		var scale = Add<TweenScale>("scale");
+		scale.scale = new Vector3(2, 2, 1);
+		scale.time = 0.5f;
+		scale.loopType = iTween.LoopType.pingPong;
+		scale.loopTimes = 3;
+		var rotate = Add<TweenRotate>("rotate");
+		rotate.rotation = new Vector3(0, 0, 90);
+		rotate.playDelay = 1f;
+		var color = Add<TweenColor>("color");
+		color.color = new Color(1, 0, 0);
+		int updates = 0;
+		color.onUpdate.AddListener(g => updates++);
+		var fade = Add<TweenFade>("fade");
+		fade.alpha = 0.2f;
+		fade.includeChildren = false;
+		var value = Add<TweenFloat>("float");
+		value.from = 3;
+		value.to = 5;
+		value.time = 0.5f;
+		value.loopType = iTween.LoopType.loop;
+		value.loopTimes = 2;
+		float last = 0;
+		value.onValueUpdate.AddListener(v => last = v);
+		Do("wait 0.9");
+		Assert.InRange(move.transform.position.x, 3.9f, 4.1f);
+		Assert.InRange(scale.transform.localScale.x, 1.1f, 1.3f);
+		Assert.Equal(0, rotate.transform.eulerAngles.z);
+		move.Pause();
+		Do("wait 0.5");
+		Assert.InRange(move.transform.position.x, 3.9f, 4.1f);
+		move.Resume();
+		Do("wait 1.2");
+		log.Sort();
+		Assert.Equal(new[] { "color 1", "fade 1", "float 0.5", "float 1", "float all 1", "move 2", "rotate 2.02", "scale 0.5", "scale 1", "scale 1.5", "scale all 1.5" }, log);
+		Assert.True(move == null);
+		Assert.Equal(2, scale.transform.localScale.x);
+		Assert.Equal(90, rotate.transform.eulerAngles.z, 3);
+		Assert.Equal(60, updates);
+		Assert.Equal(new Color(1, 0, 0), color.GetComponentInChildren<Text>().color);
+		Assert.Equal(0.2f, fade.GetComponent<Image>().color.a, 3);
+		Assert.Equal(1, fade.GetComponentInChildren<Text>().color.a);
+		Assert.Equal(5, last);
+	}
+
+	[Fact]
+	public void BlinkSpriteBlinksNTimesThenCallsBack()
+	{
+		Start("Home");
+		var go = new GameObject("Blink");
+		var sprite = go.AddComponent<SpriteRenderer>();
+		var child = new GameObject("Child").AddComponent<SpriteRenderer>();
+		child.transform.SetParent(go.transform, false);
+		var blink = go.AddComponent<BlinkSprite>();
+		Do("wait 0.1");
+		GameManager.instance.SetBraveMode();
+		blink.Blink(2, 4, true, "SetNormalMode", GameManager.instance.gameObject);
+		var alphas = new List<float>();
+		for (int i = 0; i < 8; i++) {
+			Do("wait 0.25");
+			alphas.Add(sprite.color.a + child.color.a);
+		}
+		Assert.Equal(new float[] { 0, 2, 0, 2, 0, 2, 0, 2 }, alphas);
+		Assert.False(GameManager.instance.IsBraveMode());
+		Do("wait 0.3");
+		Assert.Equal(1, sprite.color.a);
+	}
+
+	[Fact]
+	public void ToastRisesFadesAndGoes()
+	{
+		Start();
+		Do("type Canvas/Nickname brave123", "click Canvas/Play", "wait 0.55");
+		var toast = Find("Canvas/Toast(Clone)");
+		Assert.Equal("Brave mode: every snake has a cannon!", Text("Canvas/Toast(Clone)/Text"));
+		Assert.Equal(30, toast.transform.localPosition.y, 3);
+		Assert.InRange(toast.GetComponentInChildren<Text>().color.a, 0.9f, 1f);
+		Do("wait 0.5");
+		Assert.InRange(toast.GetComponentInChildren<Text>().color.a, 0.4f, 0.6f);
+		Assert.InRange(toast.GetComponent<Image>().color.a, 0.1f, 0.15f);
+		Do("wait 0.6");
+		Assert.True(toast == null);
+	}
+
+	[Fact]
+	public void LoadingPanelStartsStopsAndTimesOutWithItsSpinner()
+	{
+		Start();
+		LoadingPanel.StartLoading(2);
+		Do("wait 1");
+		Assert.True(LoadingPanel.IsLoading());
+		Assert.Equal(360 - 250, Find("Canvas/LoadingPanel/Loading").transform.eulerAngles.z, 0);
+		Assert.DoesNotContain("nothing to click", Do("click Canvas/LoadingPanel/Loading"));
+		Do("wait 1.1");
+		Assert.False(LoadingPanel.IsLoading());
+		LoadingPanel.StartLoading(5);
+		Do("wait 3");
+		Assert.True(LoadingPanel.IsLoading());
+		LoadingPanel.StopLoading();
+		Assert.False(LoadingPanel.IsLoading());
+	}
+
+	[Fact]
+	public void PanelsCancelByBackAndByAClickOutside()
+	{
+		Start();
+		Do("click Canvas/Shop", "wait 1", "click Canvas/Skins/purple", "wait 0.1");
+		Assert.Contains("Cancel", Do("tap Escape"));
+		Assert.Null(GameObject.Find("Canvas/NotEnoughCoin"));
+		Assert.Contains("scene: Shop", Do("show Canvas/Coins"));
+		Do("click Canvas/CoinVideo", "click Canvas/Skins/purple", "click Canvas/NotEnoughCoin/InnerPanel/Button", "wait 0.5");
+		Assert.Equal("No video available now, please try again later", Text("Canvas/Toast/Text"));
+		Assert.NotNull(Find("Canvas").GetComponent<ToastManager>());
+		Do("tap Escape", "wait 0.5", "send GameManager OpenRate", "click Canvas/RateForRewardPanel/InnerPanel");
+		Assert.NotNull(GameObject.Find("Canvas/RateForRewardPanel"));
+		Assert.Contains("RateForRewardPanel/Click/Cancel", Do("click Canvas/RateForRewardPanel"));
+		Assert.Null(GameObject.Find("Canvas/RateForRewardPanel"));
+	}
+
+	[Theory]
+	[InlineData(RuntimePlatform.WindowsPlayer)]
+	[InlineData(RuntimePlatform.Android)]
+	public void ShopTabsColourTheirTextAndAndroidHidesTheCoinTab(RuntimePlatform platform)
+	{
+		Start();
+		Application.platform = platform;
+		string tabs = Do("click Canvas/Shop", "wait 1", "click Canvas/Tabs/SkillToggle", "show Canvas/Tabs");
+		Assert.Contains("SkillToggle/Text (" + (platform == RuntimePlatform.Android ? "50, 150" : "0, 0") + ") text=\"\" colour=(0.5, 0.5, 0.5, 1)", tabs);
+		Assert.Equal(platform != RuntimePlatform.Android, tabs.Contains("CoinToggle"));
+	}
+}
