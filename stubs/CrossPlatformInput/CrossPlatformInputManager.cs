@@ -7,7 +7,6 @@ namespace UnityStandardAssets.CrossPlatformInput
     public static class CrossPlatformInputManager
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> held = new HashSet<string>();
         // The frame in which a press or release is seen (the next frame after the host's call).
         static readonly Dictionary<string, int> downFrame = new Dictionary<string, int>();
         static readonly Dictionary<string, int> upFrame = new Dictionary<string, int>();
@@ -20,16 +19,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static float GetAxis(string name)
         {
             return axes.TryGetValue(name, out float value) ? value : 0f;
-        }
-
-        public static float GetAxisRaw(string name)
-        {
-            return GetAxis(name);
-        }
-
-        public static bool GetButton(string name)
-        {
-            return held.Contains(name);
         }
 
         public static bool GetButtonDown(string name)
@@ -51,20 +40,17 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         public static void SetButtonDown(string name)
         {
-            held.Add(name);
             downFrame[name] = Time.frameCount + 1;
         }
 
         public static void SetButtonUp(string name)
         {
-            held.Remove(name);
             upFrame[name] = Time.frameCount + 1;
         }
 
         static void Clear()
         {
             axes.Clear();
-            held.Clear();
             downFrame.Clear();
             upFrame.Clear();
         }

@@ -15,10 +15,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) =>
             string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(LayerSettings.Names, layerName);
 
-        /// <summary>The layer's name, or "" for an unnamed or out-of-range layer.</summary>
-        public static string LayerToName(int layer) =>
-            layer >= 0 && layer < 32 ? LayerSettings.Names[layer] : "";
-
         /// <summary>A mask with the bits of the named layers; unknown names are skipped.</summary>
         public static int GetMask(params string[] layerNames)
         {

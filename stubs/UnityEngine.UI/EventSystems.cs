@@ -1,21 +1,15 @@
 // Stands in for UnityEngine.EventSystems: pointer-down events and the data handed to their handlers.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         /// <summary>The object the pointer is over (the one pressed, not the handler's).</summary>
         public GameObject pointerEnter;
-        /// <summary>The object whose handler took the press.</summary>
-        public GameObject pointerPress;
 
         /// <summary>
         /// Host call: a press on target. The nearest active object from target up its parents that has
@@ -27,7 +21,7 @@ namespace UnityEngine.EventSystems
             for (Transform t = target.transform; t != null; t = t.parent)
             {
                 bool handled = false;
-                var data = new PointerEventData { pointerEnter = target, pointerPress = t.gameObject };
+                var data = new PointerEventData { pointerEnter = target };
                 foreach (Component c in t.gameObject.GetComponents<Component>())
                 {
                     if (!(c is IPointerDownHandler handler)) continue;

@@ -44,22 +44,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        [System.Serializable]
-        public class ToggleEvent : UnityEvent<bool> { }
-
         [SerializeField] bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
-        /// <summary>Setting a different value invokes onValueChanged.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
+            set { m_IsOn = value; }
         }
 
         /// <summary>Host call: a tap. Flips isOn when usable; returns whether it did.</summary>

@@ -95,22 +95,11 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        /// <summary>Removes the run-time listeners only, as Unity does.</summary>
-        public void RemoveAllListeners()
-        {
-            runtimeCalls?.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             if (call == null) return;
             if (runtimeCalls == null) runtimeCalls = new List<Delegate>();
             runtimeCalls.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            runtimeCalls?.Remove(call);
         }
 
         /// <summary>Calls the persistent listeners and returns a snapshot of the run-time ones for the caller to run.</summary>
@@ -127,7 +116,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
         public void Invoke()
         {
@@ -139,7 +127,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -151,7 +138,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {

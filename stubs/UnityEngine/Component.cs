@@ -38,7 +38,5 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 }

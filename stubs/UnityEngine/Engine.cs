@@ -127,20 +127,6 @@ namespace UnityEngine
             Broadcast("OnApplicationFocus", true);
         }
 
-        public static void SetField(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f == null) continue;
-                if (value != null && !f.FieldType.IsInstanceOfType(value) && value is IConvertible)
-                    value = Convert.ChangeType(value, f.FieldType);
-                f.SetValue(target, value);
-                return;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
         public static void SetKey(KeyCode key, bool down) => Input.Set(key, down);
 
         internal static bool HasScene(string name) => scenes.ContainsKey(name);
@@ -316,11 +302,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutine(Coroutine co)
-        {
-            if (co != null) co.done = true;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)

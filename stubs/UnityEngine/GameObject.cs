@@ -62,9 +62,6 @@ namespace UnityEngine
                 if (!componentType.IsInstanceOfType(transform)) transform.ReplaceWith((Transform)Activator.CreateInstance(componentType, true));
                 return transform;
             }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
