@@ -40,6 +40,27 @@ public class UiComponentTests : Play
 		Assert.Equal("0", Text("Canvas/GameOverPanel/Kills"));
 	}
 
+	[Fact]
+	public void NumberTextCountsDownAndFiresAtOnceWhenEqual()
+	{
+		Start("Home");
+		var go = new GameObject("Number");
+		go.transform.SetParent(Find("Canvas").transform, false);
+		go.AddComponent<Text>();
+		var number = go.AddComponent<NumberText>();
+		number.format = "x{0}";
+		number.onChanged.AddListener(() => log.Add("changed " + number.number));
+		Do("wait 0.1");
+		number.Tween(0);
+		Assert.Equal(new[] { "changed 0" }, log);
+		number.Tween(10, 4);
+		Do("wait 0.5");
+		Assert.Equal("x7", Text("Canvas/Number"));
+		Do("wait 0.6");
+		Assert.Equal(new[] { "changed 0", "changed 4" }, log);
+		Assert.Equal("x4", Text("Canvas/Number"));
+	}
+
 	float start;
 
 	string Since() => System.Math.Round(Time.time - start, 2).ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -110,6 +131,40 @@ public class UiComponentTests : Play
 	}
 
 	[Fact]
+	public void TweenMoveGoesToOrByInLocalOrWorldSpaceAndStopEndsALoop()
+	{
+		Start("Home");
+		start = Time.time;
+		var by = Add<TweenMove>("by");
+		by.transform.position = new Vector3(1, 1, 0);
+		by.transform.eulerAngles = new Vector3(0, 0, 90);
+		by.position = new Vector3(2, 0, 0);
+		by.offsetMode = true;
+		by.localSpace = true;
+		var parent = new GameObject("Parent").transform;
+		parent.position = new Vector3(5, 5, 0);
+		var local = Add<TweenMove>("local");
+		local.transform.SetParent(parent, false);
+		local.position = new Vector3(1, 0, 0);
+		local.localSpace = true;
+		var world = Add<TweenMove>("world");
+		world.transform.SetParent(parent, false);
+		world.position = new Vector3(1, 0, 0);
+		var loop = Add<TweenScale>("loop");
+		loop.scale = new Vector3(2, 2, 1);
+		loop.time = 0.5f;
+		loop.loopType = iTween.LoopType.loop;
+		Do("wait 1.1");
+		Assert.Equal("(1.0, 3.0, 0.0)", by.transform.position.ToString());
+		Assert.Equal("(6.0, 5.0, 0.0)", local.transform.position.ToString());
+		Assert.Equal("(1.0, 0.0, 0.0)", world.transform.position.ToString());
+		loop.Stop();
+		Do("wait 1");
+		log.Sort();
+		Assert.Equal(new[] { "by 1", "local 1", "loop 0.5", "loop 1", "world 1" }, log);
+	}
+
+	[Fact]
 	public void BlinkSpriteBlinksNTimesThenCallsBack()
 	{
 		Start("Home");
@@ -125,9 +180,9 @@ public class UiComponentTests : Play
 		for (int i = 0; i < 8; i++) {
 			Do("wait 0.25");
 			alphas.Add(sprite.color.a + child.color.a);
+			Assert.Equal(i < 7, GameManager.instance.IsBraveMode());
 		}
 		Assert.Equal(new float[] { 0, 2, 0, 2, 0, 2, 0, 2 }, alphas);
-		Assert.False(GameManager.instance.IsBraveMode());
 		Do("wait 0.3");
 		Assert.Equal(1, sprite.color.a);
 	}
@@ -157,6 +212,7 @@ public class UiComponentTests : Play
 		Assert.True(LoadingPanel.IsLoading());
 		Assert.Equal(360 - 250, Find("Canvas/LoadingPanel/Loading").transform.eulerAngles.z, 0);
 		Assert.DoesNotContain("nothing to click", Do("click Canvas/LoadingPanel/Loading"));
+		LoadingPanel.StartLoading(5);
 		Do("wait 1.1");
 		Assert.False(LoadingPanel.IsLoading());
 		LoadingPanel.StartLoading(5);
@@ -174,6 +230,16 @@ public class UiComponentTests : Play
 		Assert.Contains("Cancel", Do("tap Escape"));
 		Assert.Null(GameObject.Find("Canvas/NotEnoughCoin"));
 		Assert.Contains("scene: Shop", Do("show Canvas/Coins"));
+		Do("click Canvas/Skins/purple", "send GameManager OpenRate", "click Canvas/Skins/purple");
+		string back = Do("tap Escape");
+		Assert.Contains("NotEnoughCoin/Click/Cancel", back);
+		Assert.DoesNotContain("RateForRewardPanel", back);
+		var rate = Find("Canvas/RateForRewardPanel").GetComponent<Panel>();
+		rate.destoryOnClosed = false;
+		Do("send Canvas/RateForRewardPanel Close", "wait 0.1");
+		Assert.False(rate.gameObject.activeSelf);
+		Assert.Contains("scene: Home", Do("tap Escape", "wait 1", "show Canvas/Play"));
+		Do("click Canvas/Shop", "wait 1");
 		Do("click Canvas/CoinVideo", "click Canvas/Skins/purple", "click Canvas/NotEnoughCoin/InnerPanel/Button", "wait 0.5");
 		Assert.Equal("No video available now, please try again later", Text("Canvas/Toast/Text"));
 		Assert.NotNull(Find("Canvas").GetComponent<ToastManager>());
