@@ -56,10 +56,10 @@ public static class Program
 		string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		switch (command) {
 		case "wait":
-			Engine.Run(float.Parse(rest, inv));
+			Engine.Run(double.Parse(rest, inv));
 			break;
 		case "away":
-			Engine.Away(float.Parse(rest, inv));
+			Engine.Away(double.Parse(rest, inv));
 			break;
 		case "axis":
 			CrossPlatformInputManager.SetAxis("Horizontal", float.Parse(words[0], inv));

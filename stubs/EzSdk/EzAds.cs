@@ -37,13 +37,14 @@ public static class EzAds
 
     public static bool IsRewardedVideoLoaded() => rewardedVideoLoaded;
 
-    // Shows the loaded interstitial (if any), then goes on with next as when the ad is closed.
+    // Shows the loaded interstitial (if any); when it is closed the kit loads the next one, then goes on with next.
     public static void ShowInterstitial(Action next = null)
     {
         if (interstitialLoaded)
         {
             interstitialLoaded = false;
             Console.WriteLine("[EzAds] showing interstitial");
+            RequestInterstitial();
         }
         else
         {

@@ -20,7 +20,7 @@ namespace UnityEngine
         internal const double FrameTime = 1.0 / 60.0, FixedStep = 0.02;
         internal static readonly List<GameObject> sceneRoots = new List<GameObject>(), assets = new List<GameObject>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-        internal static double time, fixedTime, levelLoadTime;
+        internal static double time, fixedTime, levelLoadTime, awayTime; // awayTime: time away, seen only by the real-time clock
         internal static int frameCount;
         internal static bool inFixedUpdate;
         internal static string activeScene = "";
@@ -38,7 +38,7 @@ namespace UnityEngine
             sceneRoots.Clear(); assets.Clear(); resources.Clear(); scenes.Clear();
             coroutines.Clear(); destroys.Clear(); loads.Clear();
             Resources.ClearCache();
-            time = fixedTime = levelLoadTime = 0; frameCount = 0;
+            time = fixedTime = levelLoadTime = awayTime = 0; frameCount = 0;
             inFixedUpdate = inEndOfFrame = loading = false;
             activeScene = "";
             quitRequested = false;
@@ -111,18 +111,17 @@ namespace UnityEngine
             }
         }
 
-        public static void Run(float seconds)
+        public static void Run(double seconds)
         {
             double end = time + seconds;
             while (time < end - 1e-9) Step();
         }
 
-        public static void Away(float seconds)
+        public static void Away(double seconds)
         {
             Broadcast("OnApplicationFocus", false);
             Broadcast("OnApplicationPause", true);
-            time += seconds;
-            fixedTime += seconds;
+            awayTime += seconds;
             Broadcast("OnApplicationPause", false);
             Broadcast("OnApplicationFocus", true);
         }
