@@ -7,11 +7,11 @@ public static class EzIds
     const string DeviceIdKey = "EzIds.deviceID";
     const string DefaultId = "com.example.snake";
 
-    static string device, app, bundle;
+    static string device;
 
     static EzIds()
     {
-        Engine.onReset += () => device = app = bundle = null;
+        Engine.onReset += () => device = null;
     }
 
     public static string deviceID
@@ -32,19 +32,11 @@ public static class EzIds
         }
     }
 
-    // env EZ_APP_ID, else the default; a test may set it.
-    public static string appID
-    {
-        get => app ?? Setting("EZ_APP_ID");
-        set => app = value;
-    }
+    // env EZ_APP_ID, else the default.
+    public static string appID => Setting("EZ_APP_ID");
 
-    // env EZ_BUNDLE_ID, else the default; a test may set it.
-    public static string bundleID
-    {
-        get => bundle ?? Setting("EZ_BUNDLE_ID");
-        set => bundle = value;
-    }
+    // env EZ_BUNDLE_ID, else the default.
+    public static string bundleID => Setting("EZ_BUNDLE_ID");
 
     static string Setting(string name)
     {

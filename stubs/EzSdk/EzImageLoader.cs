@@ -9,7 +9,7 @@ using UnityEngine;
 public static class EzImageLoader
 {
     // env EZ_IMAGE_CACHE, else a folder under the temp dir.
-    public static string cacheFolder
+    static string cacheFolder
     {
         get
         {

@@ -1,4 +1,4 @@
-// Stands in for Unity IAP's IAPButton (billing): always unpaid unless a test allows the next purchase.
+// Stands in for Unity IAP's IAPButton (billing): always unpaid.
 using System;
 using UnityEngine.Events;
 
@@ -16,28 +16,10 @@ namespace UnityEngine.Purchasing
         public OnPurchaseCompletedEvent onPurchaseComplete = new OnPurchaseCompletedEvent();
         public OnPurchaseFailedEvent onPurchaseFailed = new OnPurchaseFailedEvent();
 
-        // Host call, set only by a test: the next purchase is paid.
-        public static bool allowNextPurchase;
-
-        static IAPButton()
-        {
-            Engine.onReset += () => allowNextPurchase = false;
-        }
-
         public void PurchaseProduct()
         {
-            var product = new Product(productId);
-            if (allowNextPurchase)
-            {
-                allowNextPurchase = false;
-                Console.WriteLine("[Purchase] " + productId + ": paid");
-                onPurchaseComplete.Invoke(product);
-            }
-            else
-            {
-                Console.WriteLine("[Purchase] " + productId + ": unpaid, failed");
-                onPurchaseFailed.Invoke(product, PurchaseFailureReason.PaymentDeclined);
-            }
+            Console.WriteLine("[Purchase] " + productId + ": unpaid, failed");
+            onPurchaseFailed.Invoke(new Product(), PurchaseFailureReason.PaymentDeclined);
         }
     }
 }

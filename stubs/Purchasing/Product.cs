@@ -1,18 +1,7 @@
-// Stands in for Unity IAP's Product and ProductDefinition (only the product id).
+// Stands in for Unity IAP's Product (nothing of it is read).
 namespace UnityEngine.Purchasing
 {
     public class Product
     {
-        public ProductDefinition definition { get; }
-
-        public Product(string id)
-        {
-            definition = new ProductDefinition { id = id };
-        }
-    }
-
-    public class ProductDefinition
-    {
-        public string id;
     }
 }

@@ -10,18 +10,12 @@ namespace UnityEngine
         class LocalUser : ILocalUser
         {
             public string userName { get; set; } = "";
-            public string id { get; set; } = "";
-            public bool authenticated { get; set; }
             public string signInName;
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = signInName != null;
-                if (authenticated)
-                {
-                    userName = signInName;
-                    id = signInName;
-                }
+                bool authenticated = signInName != null;
+                if (authenticated) userName = signInName;
                 Console.WriteLine("[Social] authenticate: " + (authenticated ? "signed in as " + userName : "failed"));
                 callback?.Invoke(authenticated);
             }
@@ -29,7 +23,7 @@ namespace UnityEngine
 
         static LocalUser user = new LocalUser();
         // best score of each leaderboard
-        public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+        static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
         static Social()
         {

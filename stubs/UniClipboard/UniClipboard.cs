@@ -1,21 +1,10 @@
-// Stands in for UniClipboard (the system clipboard): prints and keeps the text.
+// Stands in for UniClipboard (the system clipboard): prints the text.
 using System;
-using UnityEngine;
 
 public static class UniClipboard
 {
-    static string text = "";
-
-    static UniClipboard()
-    {
-        Engine.onReset += () => text = "";
-    }
-
     public static void SetText(string value)
     {
-        text = value ?? "";
-        Console.WriteLine("[Clipboard] " + text);
+        Console.WriteLine("[Clipboard] " + value);
     }
-
-    public static string GetText() => text;
 }

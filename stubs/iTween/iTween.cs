@@ -36,7 +36,7 @@ public class iTween : MonoBehaviour
     {
         var hash = new Hashtable();
         for (int i = 0; i + 1 < args.Length; i += 2)
-            hash[((string)args[i]).ToLowerInvariant()] = args[i + 1];
+            hash[args[i]] = args[i + 1];
         return hash;
     }
 
@@ -68,7 +68,7 @@ public class iTween : MonoBehaviour
     {
         running.RemoveAll(t => t == null);
         return running.FindAll(t => !t.stopped && t.gameObject == target
-            && (type == null || string.Equals(t.type, type, StringComparison.OrdinalIgnoreCase)));
+            && (type == null || t.type == type));
     }
 
     static void Launch(GameObject target, string type, string method, Hashtable args)
@@ -99,17 +99,15 @@ public class iTween : MonoBehaviour
         {
             started = true;
             Begin();
-            Send("onstart", args["onstartparams"]);
-            if (stopped) return;
         }
 
         elapsed += dt;
         bool legDone = elapsed >= time - 1e-4f; // tolerates the rounding of summed frame times
         Apply(Ease(legDone ? 1f : elapsed / time));
-        Send("onupdate", method == "valueto" ? value : args["onupdateparams"]);
+        Send("onupdate", method == "valueto" ? value : null);
         if (stopped || !legDone) return;
 
-        Send("oncomplete", args["oncompleteparams"]);
+        Send("oncomplete");
         if (stopped) return;
         if (loop == LoopType.none)
         {
@@ -228,12 +226,10 @@ public class iTween : MonoBehaviour
         }
     }
 
-    void Send(string key, object arg)
+    void Send(string key, object arg = null)
     {
         if (!(args[key] is string message)) return;
-        GameObject receiver = args[key + "target"] as GameObject;
-        if (receiver == null) receiver = gameObject;
-        receiver.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
     }
 
     void Finish()
@@ -243,11 +239,11 @@ public class iTween : MonoBehaviour
         Destroy(this);
     }
 
-    // A Vector3 under key, else the current value with any "x", "y", "z" given replacing its parts.
+    // A Vector3 under key, else the current value with any "y" given replacing its y.
     Vector3 Target(Vector3 current, string key)
     {
         if (args[key] is Vector3 v) return v;
-        return new Vector3(Number("x", current.x), Number("y", current.y), Number("z", current.z));
+        return new Vector3(current.x, Number("y", current.y), current.z);
     }
 
     float Number(string key, float fallback)
@@ -262,7 +258,6 @@ public class iTween : MonoBehaviour
 
     static T Choice<T>(object value, T fallback) where T : struct, Enum
     {
-        if (value is string name) return Enum.Parse<T>(name, true);
         return value is T choice ? choice : fallback;
     }
 
