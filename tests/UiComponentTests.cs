@@ -12,6 +12,8 @@ public class UiComponentTests : Play
 
 	string Text(string path) => Find(path).GetComponent<Text>().text;
 
+	static string At(Vector3 p) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", p.x, p.y, p.z);
+
 	[Fact]
 	public void ReviveCountdownFillsDownThenGameOverCountsTheScoreUp()
 	{
@@ -155,9 +157,9 @@ public class UiComponentTests : Play
 		loop.time = 0.5f;
 		loop.loopType = iTween.LoopType.loop;
 		Do("wait 1.1");
-		Assert.Equal("(1.0, 3.0, 0.0)", by.transform.position.ToString());
-		Assert.Equal("(6.0, 5.0, 0.0)", local.transform.position.ToString());
-		Assert.Equal("(1.0, 0.0, 0.0)", world.transform.position.ToString());
+		Assert.Equal("(1.0, 3.0, 0.0)", At(by.transform.position));
+		Assert.Equal("(6.0, 5.0, 0.0)", At(local.transform.position));
+		Assert.Equal("(1.0, 0.0, 0.0)", At(world.transform.position));
 		loop.Stop();
 		Do("wait 1");
 		log.Sort();

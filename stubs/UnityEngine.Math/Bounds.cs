@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         public Vector3 center;
         public Vector3 extents;
@@ -12,12 +12,5 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
         public Vector3 size => extents * 2f;
-
-        public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-        public bool Equals(Bounds o) => center.Equals(o.center) && extents.Equals(o.extents);
-        public override bool Equals(object other) => other is Bounds b && Equals(b);
-        public override int GetHashCode() => HashCode.Combine(center, extents);
-        public override string ToString() => $"Center: {center}, Extents: {extents}";
     }
 }

@@ -1,11 +1,10 @@
 // Stands in for UnityEngine.Color (RGBA, 0..1 floats) and Color32 (RGBA bytes).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r, g, b, a;
 
@@ -14,36 +13,25 @@ namespace UnityEngine
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
 
-        // Like Unity, == tolerates float rounding; Equals is exact.
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-        }
+        // Two colours are the same when no channel differs by half a byte step or more.
+        public static bool operator ==(Color x, Color y) =>
+            Near(x.r, y.r) && Near(x.g, y.g) && Near(x.b, y.b) && Near(x.a, y.a);
         public static bool operator !=(Color x, Color y) => !(x == y);
 
-        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        public override bool Equals(object other) => other is Color c && Equals(c);
+        static bool Near(float p, float q) => Math.Abs(p - q) < 0.5f / 255f;
+
+        // Equals stays exact, so that equal colours hash alike.
+        public override bool Equals(object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     [Serializable]
-    public struct Color32 : IEquatable<Color32>
+    public struct Color32
     {
         public byte r, g, b, a;
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-
-        static byte ToByte(float f) => (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
-
-        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-        public override bool Equals(object other) => other is Color32 c && Equals(c);
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 }

@@ -1,11 +1,10 @@
 // Stands in for UnityEngine.Rect (a 2D rectangle by corner and size).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         public float x, y, width, height;
 
@@ -13,13 +12,5 @@ namespace UnityEngine
         {
             this.x = x; this.y = y; this.width = width; this.height = height;
         }
-
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
-        public bool Equals(Rect o) => x.Equals(o.x) && y.Equals(o.y) && width.Equals(o.width) && height.Equals(o.height);
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture,
-            "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 }

@@ -25,16 +25,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The world-aligned box around the shape (z size 0).</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Shape s = GetShape();
-                return new Bounds(new Vector3(s.cx, s.cy, transform.position.z), new Vector3(s.hx * 2f, s.hy * 2f, 0f));
-            }
-        }
-
         internal abstract Shape GetShape();
 
         // Called by the engine's lifecycle when the collider becomes active and enabled / stops being so.

@@ -3,14 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    [Serializable]
     public struct LayerMask
     {
-        public int value;
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int bits) => new LayerMask { value = bits };
-
         /// <summary>The layer's number, or -1 when no layer has that name.</summary>
         public static int NameToLayer(string layerName) =>
             string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(LayerSettings.Names, layerName);

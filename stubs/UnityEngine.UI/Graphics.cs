@@ -4,44 +4,42 @@ namespace UnityEngine.UI
     /// <summary>Base of UI visuals; iTween's FadeTo and ColorTo change color (alpha included).</summary>
     public abstract class Graphic : MonoBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Color tint = Color.white;
 
         public virtual Color color
         {
-            get { return m_Color; }
-            set { m_Color = value; }
+            get { return tint; }
+            set { tint = value; }
         }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
-        [SerializeField] string m_Text = "";
+        [SerializeField] string content = "";
 
         public virtual string text
         {
-            get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            get { return content; }
+            set { content = value ?? ""; }
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
+        [SerializeField] Sprite shownSprite;
+        [SerializeField] float fill = 1f;
 
         public Sprite sprite
         {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
+            get { return shownSprite; }
+            set { shownSprite = value; }
         }
 
         /// <summary>Share of the image shown, 0 to 1.</summary>
         public float fillAmount
         {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
+            get { return fill; }
+            set { fill = Mathf.Clamp01(value); }
         }
 
         /// <summary>Would size the rect to the sprite; nothing is drawn here, so it keeps its size.</summary>

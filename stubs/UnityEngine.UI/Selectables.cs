@@ -5,12 +5,12 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
+        [SerializeField] bool canInteract = true;
 
         public bool interactable
         {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
+            get { return canInteract; }
+            set { canInteract = value; }
         }
 
         /// <summary>Whether a user could use it now: interactable, enabled and active in the hierarchy.</summary>
@@ -22,15 +22,11 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [System.Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] UnityEvent clicked = new UnityEvent();
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
+        public UnityEvent onClick
         {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
+            get { return clicked; }
         }
 
         /// <summary>Host call: a tap. Invokes onClick when usable; returns whether it did.</summary>
@@ -44,12 +40,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        [SerializeField] bool m_IsOn;
+        [SerializeField] bool ticked;
 
         public bool isOn
         {
-            get { return m_IsOn; }
-            set { m_IsOn = value; }
+            get { return ticked; }
+            set { ticked = value; }
         }
 
         /// <summary>Host call: a tap. Flips isOn when usable; returns whether it did.</summary>
@@ -63,22 +59,18 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [System.Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
-        [SerializeField] string m_Text = "";
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] string content = "";
+        [SerializeField] UnityEvent<string> editEnded = new UnityEvent<string>();
 
         public string text
         {
-            get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            get { return content; }
+            set { content = value ?? ""; }
         }
 
-        public SubmitEvent onEndEdit
+        public UnityEvent<string> onEndEdit
         {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
+            get { return editEnded; }
         }
 
         /// <summary>Host call: the user types text and ends the edit. Returns false when not usable.</summary>

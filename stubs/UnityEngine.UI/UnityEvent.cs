@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>One listener wired as the inspector would; serialized so Instantiate copies and remaps it.</summary>
     [Serializable]
@@ -15,23 +14,13 @@ namespace UnityEngine.Events
     {
         public UnityEngine.Object target;
         public string methodName;
-        public object argument;
 
-        /// <summary>A GameObject target gets SendMessage; a Component target gets its public method called.</summary>
-        public void Invoke(object[] eventArgs)
+        /// <summary>Calls the target's public method of that name with the event's arguments.</summary>
+        public void Invoke(object[] args)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
-            object[] args = argument != null ? new[] { argument } : eventArgs;
-
-            if (target is GameObject go)
-            {
-                if (args.Length == 0) go.SendMessage(methodName);
-                else go.SendMessage(methodName, args[0]);
-                return;
-            }
-
             MethodInfo method = FindMethod(args);
-            if (method == null && args.Length > 0 && argument == null)
+            if (method == null && args.Length > 0)
             {
                 // A listener may take none of the event's arguments.
                 args = Array.Empty<object>();
@@ -89,10 +78,10 @@ namespace UnityEngine.Events
         [NonSerialized] List<Delegate> runtimeCalls;
 
         /// <summary>Host call: wires a listener as the inspector would.</summary>
-        public void AddPersistentListener(UnityEngine.Object target, string methodName, object argument = null)
+        public void AddPersistentListener(UnityEngine.Object target, string methodName)
         {
             if (persistentCalls == null) persistentCalls = new List<PersistentCall>();
-            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
         }
 
         protected void AddCall(Delegate call)
@@ -137,11 +126,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (UnityAction<T0, T1> call in InvokePersistent(arg0, arg1)) call(arg0, arg1);
+            InvokePersistent(arg0, arg1); // no listeners are added at run time to two-argument events
         }
     }
 }

@@ -4,9 +4,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, OSXEditor, Android, IPhonePlayer }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum SystemLanguage { English, Chinese, ChineseSimplified, ChineseTraditional }
 
     public static class Application
     {

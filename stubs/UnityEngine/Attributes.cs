@@ -7,7 +7,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { World, Self }
 }

@@ -21,15 +21,15 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool isEnabled = true;
 
         public bool enabled
         {
-            get => m_Enabled;
+            get => isEnabled;
             set
             {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
+                if (isEnabled == value) return;
+                isEnabled = value;
                 Engine.OnEnabledChanged(this);
             }
         }

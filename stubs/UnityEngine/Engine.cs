@@ -294,7 +294,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + owner.name + " is inactive, the coroutine does not run.");
                 return null;
             }
             var co = new Coroutine(owner);
@@ -358,7 +358,7 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object obj, float delay)
         {
             if (obj is null || obj.destroyed) return;
-            if (obj is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+            if (obj is Transform) { Debug.LogError("Destroy: a Transform goes only with its GameObject."); return; }
             destroys.Add((obj, time + delay));
         }
 
@@ -415,7 +415,7 @@ namespace UnityEngine
         internal static Object Clone(Object original)
         {
             var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
+            if (src == null) throw new ArgumentException("Instantiate: nothing to copy (null, or neither a GameObject nor a Component).");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CloneTree(src, map);
             foreach (var pair in new List<KeyValuePair<object, object>>(map))

@@ -9,14 +9,14 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset, dontDestroyOnLoad;
-        bool m_Active = true;
+        bool selfActive = true;
 
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool activeSelf => m_Active;
-        public bool activeInHierarchy => m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeSelf => selfActive;
+        public bool activeInHierarchy => selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name = "New Game Object", params Type[] components) : this(name, typeof(Transform), false)
         {
@@ -38,13 +38,13 @@ namespace UnityEngine
             transform = t;
         }
 
-        internal void SetActiveRaw(bool value) => m_Active = value;
+        internal void SetActiveRaw(bool value) => selfActive = value;
 
         public void SetActive(bool value)
         {
-            if (m_Active == value || destroyed) return;
+            if (selfActive == value || destroyed) return;
             bool was = activeInHierarchy;
-            m_Active = value;
+            selfActive = value;
             Engine.OnActiveChanged(this, was);
         }
 
@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
             {
-                Debug.LogError("AddComponent asking for invalid type " + componentType);
+                Debug.LogError("AddComponent: " + componentType + " is not a component that can be added.");
                 return null;
             }
             if (typeof(Transform).IsAssignableFrom(componentType))
@@ -68,12 +68,6 @@ namespace UnityEngine
             Engine.ApplyDefaults(c);
             Engine.OnComponentAdded(c);
             return c;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
 
         public T GetComponent<T>()
@@ -118,7 +112,7 @@ namespace UnityEngine
                 foreach (var c in components.ToArray())
                     if (!c.destroyed && Engine.Send(c, methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("SendMessage: nothing on " + name + " takes " + methodName + ".");
         }
 
         public static GameObject Find(string name)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { Space, Escape }
 
     public static class Input
     {

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        [SerializeField] float m_StartSizeMultiplier = 1f;
-        [SerializeField] float m_ShapeRadius = 1f;
+        [SerializeField] float startSize = 1f;
+        [SerializeField] float shapeRadius = 1f;
 
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);
@@ -13,14 +13,14 @@ namespace UnityEngine
         {
             readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
-            public float startSizeMultiplier { get => system.m_StartSizeMultiplier; set => system.m_StartSizeMultiplier = value; }
+            public float startSizeMultiplier { get => system.startSize; set => system.startSize = value; }
         }
 
         public struct ShapeModule
         {
             readonly ParticleSystem system;
             internal ShapeModule(ParticleSystem system) { this.system = system; }
-            public float radius { get => system.m_ShapeRadius; set => system.m_ShapeRadius = value; }
+            public float radius { get => system.shapeRadius; set => system.shapeRadius = value; }
         }
     }
 }

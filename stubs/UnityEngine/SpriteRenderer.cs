@@ -3,12 +3,12 @@ namespace UnityEngine
 {
     public class SpriteRenderer : Component
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] int m_SortingOrder;
+        [SerializeField] Sprite shownSprite;
+        [SerializeField] Color tint = Color.white;
+        [SerializeField] int drawOrder;
 
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
-        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public Sprite sprite { get => shownSprite; set => shownSprite = value; }
+        public Color color { get => tint; set => tint = value; }
+        public int sortingOrder { get => drawOrder; set => drawOrder = value; }
     }
 }

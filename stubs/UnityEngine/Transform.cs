@@ -7,67 +7,67 @@ namespace UnityEngine
 {
     public class Transform : Component, IEnumerable
     {
-        [SerializeField] Vector3 m_LocalPosition;
-        [SerializeField] float m_LocalAngle;
-        [SerializeField] Vector3 m_LocalScale = Vector3.one;
-        Transform m_Parent;
+        [SerializeField] Vector3 ownPosition;
+        [SerializeField] float ownAngle;
+        [SerializeField] Vector3 ownScale = Vector3.one;
+        Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent { get => m_Parent; set => SetParent(value); }
+        public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+        public Vector3 localPosition { get => ownPosition; set => ownPosition = value; }
+        public Vector3 localScale { get => ownScale; set => ownScale = value; }
         public Vector3 position
         {
-            get => m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition;
-            set => m_LocalPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value;
+            get => parentTransform != null ? parentTransform.TransformPoint(ownPosition) : ownPosition;
+            set => ownPosition = parentTransform != null ? parentTransform.InverseTransformPoint(value) : value;
         }
-        public Vector3 lossyScale => m_Parent != null ? Mul(m_Parent.lossyScale, m_LocalScale) : m_LocalScale;
+        public Vector3 lossyScale => parentTransform != null ? Mul(parentTransform.lossyScale, ownScale) : ownScale;
 
-        float worldAngle => m_Parent != null ? m_Parent.worldAngle + m_LocalAngle : m_LocalAngle;
+        float worldAngle => parentTransform != null ? parentTransform.worldAngle + ownAngle : ownAngle;
         public Vector3 eulerAngles
         {
             get => new Vector3(0f, 0f, Normalize(worldAngle));
-            set => m_LocalAngle = value.z - (m_Parent != null ? m_Parent.worldAngle : 0f);
+            set => ownAngle = value.z - (parentTransform != null ? parentTransform.worldAngle : 0f);
         }
         public Vector3 localEulerAngles
         {
-            get => new Vector3(0f, 0f, Normalize(m_LocalAngle));
-            set => m_LocalAngle = value.z;
+            get => new Vector3(0f, 0f, Normalize(ownAngle));
+            set => ownAngle = value.z;
         }
 
         public void Rotate(Vector3 axis, float angle)
         {
             float m = axis.magnitude;
-            if (m > 0f) m_LocalAngle = Normalize(m_LocalAngle + angle * axis.z / m);
+            if (m > 0f) ownAngle = Normalize(ownAngle + angle * axis.z / m);
         }
 
         public Vector3 TransformPoint(Vector3 point)
         {
-            var v = m_LocalPosition + Turn(Mul(m_LocalScale, point), m_LocalAngle);
-            return m_Parent != null ? m_Parent.TransformPoint(v) : v;
+            var v = ownPosition + Turn(Mul(ownScale, point), ownAngle);
+            return parentTransform != null ? parentTransform.TransformPoint(v) : v;
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            var v = Turn((m_Parent != null ? m_Parent.InverseTransformPoint(point) : point) - m_LocalPosition, -m_LocalAngle);
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
+            var v = Turn((parentTransform != null ? parentTransform.InverseTransformPoint(point) : point) - ownPosition, -ownAngle);
+            return new Vector3(Div(v.x, ownScale.x), Div(v.y, ownScale.y), Div(v.z, ownScale.z));
         }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            for (var p = parent; p != null; p = p.m_Parent)
-                if (p == this) { Debug.LogError("Cannot make " + name + " a child of itself."); return; }
+            for (var p = parent; p != null; p = p.parentTransform)
+                if (p == this) { Debug.LogError("SetParent: " + name + " cannot go under itself."); return; }
             Vector3 pos = position, scale = lossyScale;
             float angle = worldAngle;
             bool wasActive = gameObject.activeInHierarchy;
-            if (m_Parent != null) m_Parent.children.Remove(this); else Engine.sceneRoots.Remove(gameObject);
-            m_Parent = parent;
+            if (parentTransform != null) parentTransform.children.Remove(this); else Engine.sceneRoots.Remove(gameObject);
+            parentTransform = parent;
             if (parent != null) parent.children.Add(this);
             else if (!gameObject.isAsset) Engine.sceneRoots.Add(gameObject);
             if (parent != null && parent.gameObject.isAsset && !gameObject.isAsset) Engine.MakeAsset(gameObject, wasActive);
@@ -76,14 +76,14 @@ namespace UnityEngine
                 position = pos;
                 eulerAngles = new Vector3(0f, 0f, angle);
                 var ps = parent != null ? parent.lossyScale : Vector3.one;
-                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                ownScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             Engine.OnActiveChanged(gameObject, wasActive);
         }
 
         public void SetAsLastSibling()
         {
-            if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Add(this); }
+            if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); }
             else if (Engine.sceneRoots.Remove(gameObject)) Engine.sceneRoots.Add(gameObject);
         }
 
@@ -99,11 +99,11 @@ namespace UnityEngine
 
         internal void ReplaceWith(Transform t)
         {
-            t.m_LocalPosition = m_LocalPosition; t.m_LocalAngle = m_LocalAngle; t.m_LocalScale = m_LocalScale;
-            t.m_Parent = m_Parent;
-            if (m_Parent != null) m_Parent.children[m_Parent.children.IndexOf(this)] = t;
+            t.ownPosition = ownPosition; t.ownAngle = ownAngle; t.ownScale = ownScale;
+            t.parentTransform = parentTransform;
+            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(this)] = t;
             t.children.AddRange(children);
-            foreach (var c in children) c.m_Parent = t;
+            foreach (var c in children) c.parentTransform = t;
             children.Clear();
             gameObject.SetTransform(t);
             destroyed = true;
@@ -111,7 +111,7 @@ namespace UnityEngine
 
         internal void AttachClone(Transform child)
         {
-            child.m_Parent = this;
+            child.parentTransform = this;
             children.Add(child);
         }
 
@@ -127,8 +127,8 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        [SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
+        [SerializeField] Vector2 rectSize = new Vector2(100f, 100f);
 
-        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
+        public Vector2 sizeDelta { get => rectSize; set => rectSize = value; }
     }
 }

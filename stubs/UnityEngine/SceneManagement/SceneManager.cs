@@ -15,7 +15,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!Engine.HasScene(sceneName))
             {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("LoadSceneAsync: no scene named '" + sceneName + "'.");
                 return null;
             }
             var op = new AsyncOperation();
