@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 12: the panels the remote config drives; job 19: GameManager's calls reached by `send`.
+// Job 12: the panels the remote config drives (job 13's promo check back from away); job 19: GameManager's calls reached by `send`.
 public class ConfigPanelTests : Play
 {
 	// two promos whose images are PNG files of this test
@@ -72,20 +72,6 @@ public class ConfigPanelTests : Play
 		log = Do("send EzRestApi RecordLaunch " + EzIds.deviceID + " com.a.game", "away 5", "wait 1");
 		Assert.True(EzPrefs.GetBool("com.a.game"));
 		Assert.DoesNotContain(EzCrypto.MD5("com.example.snake"), log);
-	}
-
-	[Fact]
-	public void RateForRewardSuccessGivesTheSkinAndItsPanelEndsTheRound()
-	{
-		Config("\"rateFirst\": 1, \"reviveMinTime\": 1000, \"adShowFirst\": 100");
-		Start();
-		Do("click Canvas/Play", "wait 1", "send GameManager OnGameOver");
-		Assert.True(Panel.IsOpened("RateForRewardPanel"));
-		Assert.Contains("OpenURL: https://play.google.com", Do("click Canvas/RateForRewardPanel/InnerPanel/Rate"));
-		Do("away 20", "wait 1");
-		Assert.True(GameManager.instance.IsSkinUnlocked("star") && GameManager.instance.IsSkinSelected("star"));
-		Do("click Canvas/RateSuccessPanel/InnerPanel/OK", "wait 1");
-		Assert.True(Panel.IsOpened("GameOverPanel"));
 	}
 
 	[Fact]

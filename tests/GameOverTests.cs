@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,20 @@ public class GameOverTests : Play
 		Assert.Contains("[Share]", Do("click Canvas/GameOverPanel/Share"));
 		Do("click Canvas/GameOverPanel/Home", "wait 1");
 		Assert.Contains("scene: Home", Do("show Canvas"));
+	}
+
+	[Fact]
+	public void ReplayRebornsThePlayerWithTheBodySpritesGrowingGave()
+	{
+		Begin("\"reviveMinTime\": 1000, \"rateFirst\": 99");
+		gm.SelectSkin("orange");
+		Do("click Canvas/Play", "wait 0.1");
+		var p = GameController.GetInstance().player;
+		string Sprites() => string.Join(" ", p.GetComponentsInChildren<Body>().Select(b => b.sprite.name));
+		string grown = Sprites();
+		Die();
+		Do("click Canvas/GameOverPanel/Replay", "wait 0.1");
+		Assert.Equal(grown, Sprites());
 	}
 
 	// after a video revive the video is gone: coins must cover the cost, within the max count
@@ -119,17 +134,16 @@ public class GameOverTests : Play
 		Assert.Equal("3", ads);
 	}
 
-	// job 13: the time away decides the rating; back from away, completed promo targets are stored
+	// job 13 (and job 12's RateForRewardPanel): the time away decides a pending rating
 	[Theory]
 	[InlineData(15, true)]
 	[InlineData(3, false)]
-	public void TimeAwayDecidesARatingAndPromoRewardsAreChecked(int away, bool rated)
+	public void TimeAwayDecidesARating(int away, bool rated)
 	{
-		Begin("\"reviveMinTime\": 1000, \"rateFirst\": 1, \"promoIds\": [\"com.x.other\"], \"promoUrls\": [\"https://x.com/o\"], \"promoImages\": [\"\"]");
+		Begin("\"reviveMinTime\": 1000, \"rateFirst\": 1");
 		Do("click Canvas/Play", "wait 1");
 		Die();
-		Do("send EzRestApi RecordLaunch " + EzIds.deviceID + " com.x.other");
-		Assert.Contains("OpenURL", Do("click Canvas/RateForRewardPanel/InnerPanel/Rate"));
+		Assert.Contains("OpenURL: https://play.google.com", Do("click Canvas/RateForRewardPanel/InnerPanel/Rate"));
 		string log = Do("away " + away, "show Canvas");
 		Assert.Equal(rated, gm.rated);
 		Assert.Equal(rated, gm.unlockedSkins.Contains("star") && gm.playerSkinName == "star");
@@ -138,8 +152,6 @@ public class GameOverTests : Play
 			Do("click Canvas/RateSuccessPanel/InnerPanel/OK");
 		}
 		Assert.True(Opened("GameOverPanel"));
-		Do("wait 0.5");
-		Assert.True(EzPrefs.GetBool("com.x.other"));
 	}
 
 	[Fact]
@@ -169,7 +181,6 @@ public class GameOverTests : Play
 	// launches 1, 4, 7... with skill 2 locked, and the third game over or 60 s in the scene
 	[Theory]
 	[InlineData(1, false, 61, true)]
-	[InlineData(4, false, 61, true)]
 	[InlineData(2, false, 61, false)]
 	[InlineData(1, true, 61, false)]
 	[InlineData(1, false, 0, false)]

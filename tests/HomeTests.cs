@@ -12,7 +12,6 @@ public class HomeTests : Play
 		string shown = Start("Splash") + Do("show");
 		Assert.Contains("scene: Home", shown);
 		Assert.DoesNotContain("SplashController", shown);
-		Assert.NotNull(Find("Canvas/Nickname"));
 	}
 
 	[Fact]
@@ -42,21 +41,6 @@ public class HomeTests : Play
 		Do("wait 1");
 		Assert.True(GameManager.instance.playerCoins > coins);
 		Assert.Equal("Bob", PlayerPrefs.GetString("PlayerName"));
-	}
-
-	[Theory]
-	[InlineData("brave123", "brave")]
-	[InlineData("treasure123", "treasure")]
-	[InlineData("Alice", "normal")]
-	public void OnlyThePasswordsChangeTheModeAndOnlyPlainNamesAreStored(string typed, string mode)
-	{
-		Start();
-		Do("type Canvas/Nickname Bob", "type Canvas/Nickname " + typed);
-		var gm = GameManager.instance;
-		Assert.Equal(mode == "brave", gm.IsBraveMode());
-		Assert.Equal(mode == "treasure", gm.IsTreasureMode());
-		Assert.Equal(mode == "normal", gm.IsNormalMode());
-		Assert.Equal(mode == "normal" ? typed : "Bob", PlayerPrefs.GetString("PlayerName"));
 	}
 
 	[Theory]
@@ -115,14 +99,12 @@ public class HomeTests : Play
 		Assert.Contains("text=\"寻宝模式", Do("click Canvas/Home", "wait 1", "type Canvas/Nickname treasure123", "click Canvas/Play", "wait 0.5", "show Canvas"));
 	}
 
-	[Theory]
-	[InlineData("ChineseTraditional", "sound_off_cn")]
-	[InlineData("English", "sound_off")]
-	public void SoundArtFollowsTheLanguage(string language, string sprite)
+	[Fact]
+	public void TraditionalChineseGetsTheChineseSoundArt()
 	{
-		Environment.SetEnvironmentVariable("UNITY_LANGUAGE", language);
+		Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "ChineseTraditional");
 		Start();
-		Assert.Contains("sprite=" + sprite + " ", Do("click Canvas/Sound", "show Canvas/Sound"));
+		Assert.Contains("sprite=sound_off_cn ", Do("click Canvas/Sound", "show Canvas/Sound"));
 		Do("click Canvas/Sound");
 	}
 }

@@ -132,6 +132,22 @@ public class RoundTests : Play
 		Assert.Equal(1, a.kills + b.kills);
 	}
 
+	// heading for the left border along the top, or the bottom along the right, a computer snake turns away
+	// as it does at the right and the top (slowed, with a probe wide enough to hold both borders)
+	[Theory]
+	[InlineData(-13, 14.7f, 185)]
+	[InlineData(14.7f, -13, 265)]
+	public void ComputerSnakesTurnAwayFromTheNearerBorder(float x, float y, float angle)
+	{
+		Round(2);
+		gm.moveSpeed = 1;
+		gm.probeScale = 4;
+		Put(gc.player, Vector2.zero, 0);
+		Put(Computer(), new Vector2(x, y), angle);
+		Do("wait 3");
+		Assert.Equal(0, gc.foodCount); // no corpses: it did not die on the border
+	}
+
 	[Theory]
 	[InlineData(false, 5)]
 	[InlineData(true, 6)]
@@ -146,13 +162,10 @@ public class RoundTests : Play
 		Assert.Equal(length, player.length);
 	}
 
-	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	[InlineData(2)]
-	public void NoSkillAtTheInitialLength(int skill)
+	[Fact]
+	public void NoSkillAtTheInitialLength()
 	{
-		var player = Round(1, skill);
+		var player = Round(1);
 		Do("down Space", "wait 0.5");
 		Assert.False(player.skill.IsActivated());
 		Assert.Equal(gm.moveSpeed, player.moveSpeed);

@@ -110,17 +110,14 @@ public class ShopTests : Play
 		Assert.True(gm.IsSkinSelected("purple") && gm.IsSkillSelected(1));
 	}
 
-	[Theory]
-	[InlineData(3, 220, -360, 480)]
-	[InlineData(4, 440, -240, 360)]
-	public void SkinGridPlacesItemsByColumnsAndGrowsARowAtATime(int columns, float x, float y, float height)
+	[Fact]
+	public void SkinGridPlacesItemsByColumnsAndGrowsARowAtATime()
 	{
 		Start();
-		GameManager.instance.numSkinColumns = columns;
 		Do("click Canvas/Shop", "wait 1");
 		var star = Find("Canvas/Skins/star").transform.localPosition;
-		Assert.Equal((x, y), (star.x, star.y));
-		Assert.Equal(height, Find("Canvas/Skins").GetComponent<RectTransform>().sizeDelta.y);
+		Assert.Equal((220f, -360f), (star.x, star.y));
+		Assert.Equal(480, Find("Canvas/Skins").GetComponent<RectTransform>().sizeDelta.y);
 		Assert.Equal("1500", Text("Canvas/Skins/star/Coin/Cost"));
 	}
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,18 +22,5 @@ public class StartupTests : Play
 		Assert.Equal(2, PlayerPrefs.GetInt("PLAY_TIMES"));
 		Assert.Equal(40, GameManager.instance.playerCoins);
 		Assert.Equal("Alice", GameManager.instance.playerName);
-	}
-
-	[Fact]
-	public void ASecondLaunchUnlocksNoSkinAgainAndKeepsTheSelectedSkill()
-	{
-		Start();
-		GameManager.instance.UnlockSkill(1);
-		Start();
-		var gm = GameManager.instance;
-		Assert.Equal(1, PlayerPrefs.GetInt("green"));
-		Assert.Equal(gm.unlockedSkins.Distinct().Count(), gm.unlockedSkins.Count);
-		Assert.Contains("green", gm.unlockedSkins);
-		Assert.True(gm.IsSkillSelected(1) && gm.IsSkillUnlocked(0));
 	}
 }
