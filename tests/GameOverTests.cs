@@ -120,7 +120,7 @@ public class GameOverTests : Play
 		Begin("\"reviveMinTime\": 1000, \"rateFirst\": 2, \"rateInterval\": 2, \"rateMaxCount\": 1, \"adShowFirst\": 3, \"adShowInterval\": 2", 2);
 		Do("click Canvas/Play", "wait 1");
 		string rates = "", ads = "";
-		for (int n = 1; n <= 4; n++) {
+		for (int n = 1; n <= 5; n++) {
 			string log = Die();
 			if (Opened("RateForRewardPanel")) {
 				rates += n;
@@ -131,7 +131,7 @@ public class GameOverTests : Play
 			Do("click Canvas/GameOverPanel/Replay");
 		}
 		Assert.Equal("2", rates);
-		Assert.Equal("3", ads);
+		Assert.Equal("35", ads);
 	}
 
 	// job 13 (and job 12's RateForRewardPanel): the time away decides a pending rating
@@ -178,19 +178,19 @@ public class GameOverTests : Play
 		Assert.True(Opened("GameOverPanel"));
 	}
 
-	// launches 1, 4, 7... with skill 2 locked, and the third game over or 60 s in the scene
+	// launches 1, 4, 7... with skill 2 locked, and the third game over or 60 s in the scene (time away is not)
 	[Theory]
-	[InlineData(1, false, 61, true)]
-	[InlineData(2, false, 61, false)]
-	[InlineData(1, true, 61, false)]
-	[InlineData(1, false, 0, false)]
-	public void FreeTrialNeedsItsLaunchLockedSkillAndTime(int launches, bool unlocked, int wait, bool offered)
+	[InlineData(1, false, "wait 61", true)]
+	[InlineData(2, false, "wait 61", false)]
+	[InlineData(1, true, "wait 61", false)]
+	[InlineData(1, false, "away 61", false)]
+	public void FreeTrialNeedsItsLaunchLockedSkillAndTime(int launches, bool unlocked, string wait, bool offered)
 	{
 		Begin("\"reviveMinTime\": 1000, \"rateFirst\": 99", launches);
 		if (unlocked) gm.UnlockSkill(2);
 		Do("click Canvas/Play", "wait 1");
 		Die();
-		Do("wait " + wait, "click Canvas/GameOverPanel/Replay");
+		Do(wait, "click Canvas/GameOverPanel/Replay");
 		Assert.Equal(offered, Opened("FreeTrialPanel"));
 	}
 }
