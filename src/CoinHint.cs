@@ -31,6 +31,7 @@ public class CoinHint : MonoBehaviour
 	{
 		transform.localPosition = localPosition;
 		coin.color = coinColor;
+		text.color = textColor;
 	}
 
 	public void Show()
@@ -42,6 +43,7 @@ public class CoinHint : MonoBehaviour
 	public void OnAlphaUpdate(float alpha)
 	{
 		coin.color = new Color(coin.color.r, coin.color.g, coin.color.b, alpha);
+		text.color = new Color(text.color.r, text.color.g, text.color.b, alpha);
 	}
 	
 	public void OnComplete()

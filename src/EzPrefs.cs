@@ -336,7 +336,7 @@ public class EzPrefs
 		{
 			// Components are comma-joined in r,g,b,a order, e.g. red at half alpha becomes
 			// "1,0,0,0.5". GetColor splits on commas and expects exactly four parts.
-			PlayerPrefs.SetString(key, value.r.ToString() + "," + value.g.ToString() + "," + value.b.ToString() + "," + value.a.ToString());
+			PlayerPrefs.SetString(key, value.r.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.g.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.b.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.a.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
@@ -364,7 +364,7 @@ public class EzPrefs
 			return default(Color);
 		}
 		// float.Parse throws if a part is not a number.
-		return new Color(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]), float.Parse(components[3]));
+		return new Color(float.Parse(components[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[3], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	public static void SetVector2(string key, Vector2 value, bool encrypt = false)
@@ -376,7 +376,7 @@ public class EzPrefs
 		else
 		{
 			// Stored as "x,y", e.g. "3,-1.5"; GetVector2 requires exactly two parts.
-			PlayerPrefs.SetString(key, value.x.ToString() + "," + value.y.ToString());
+			PlayerPrefs.SetString(key, value.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
@@ -402,7 +402,7 @@ public class EzPrefs
 			Debug.LogWarning("Invalid vector2 string: " + vectorString);
 			return default(Vector2);
 		}
-		return new Vector2(float.Parse(components[0]), float.Parse(components[1]));
+		return new Vector2(float.Parse(components[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[1], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	public static void SetVector3(string key, Vector3 value, bool encrypt = false)
@@ -414,7 +414,7 @@ public class EzPrefs
 		else
 		{
 			// Stored as "x,y,z"; GetVector3 requires exactly three parts.
-			PlayerPrefs.SetString(key, value.x.ToString() + "," + value.y.ToString() + "," + value.z.ToString());
+			PlayerPrefs.SetString(key, value.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
@@ -440,7 +440,7 @@ public class EzPrefs
 			Debug.LogWarning("Invalid vector3 string: " + vectorString);
 			return default(Vector3);
 		}
-		return new Vector3(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]));
+		return new Vector3(float.Parse(components[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[2], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	public static void SetRect(string key, Rect value, bool encrypt = false)
@@ -453,7 +453,7 @@ public class EzPrefs
 		{
 			// Stored as "x,y,width,height", e.g. "10,20,100,50"; the read side passes them to the
 			// Rect constructor in that order.
-			PlayerPrefs.SetString(key, value.x.ToString() + "," + value.y.ToString() +  "," + value.width.ToString() + "," + value.height.ToString());
+			PlayerPrefs.SetString(key, value.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.y.ToString(System.Globalization.CultureInfo.InvariantCulture) +  "," + value.width.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.height.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
@@ -479,7 +479,7 @@ public class EzPrefs
 			Debug.LogWarning("Invalid rect string: " + rectString);
 			return default(Rect);
 		}
-		return new Rect(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]), float.Parse(components[3]));
+		return new Rect(float.Parse(components[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(components[3], System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	public static void SetBounds(string key, Bounds value, bool encrypt = false)
@@ -493,7 +493,7 @@ public class EzPrefs
 			// Centre and size are separated by ';' and their components by ','. For example,
 			// centre (0,1,0) with size (2,2,2) becomes "0,1,0;2,2,2". Size is the full size, not
 			// the extents, matching the Bounds constructor used on read.
-			PlayerPrefs.SetString(key, value.center.x.ToString() + "," + value.center.y.ToString() + "," + value.center.z.ToString() + ";" + value.size.x.ToString() + "," + value.size.y.ToString() + "," + value.size.z.ToString());
+			PlayerPrefs.SetString(key, value.center.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.center.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.center.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";" + value.size.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.size.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.size.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
@@ -528,7 +528,7 @@ public class EzPrefs
 			Debug.LogWarning("Invalid bounds string: " + boundsString);
 			return default(Bounds);
 		}		
-		return new Bounds(new Vector3(float.Parse(center[0]), float.Parse(center[1]), float.Parse(center[2])), new Vector3(float.Parse(size[0]), float.Parse(size[1]), float.Parse(size[2])));
+		return new Bounds(new Vector3(float.Parse(center[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(center[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(center[2], System.Globalization.CultureInfo.InvariantCulture)), new Vector3(float.Parse(size[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(size[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(size[2], System.Globalization.CultureInfo.InvariantCulture)));
 	}
 	
 	public static void SetEnum(string key, Enum value, bool encrypt = false)

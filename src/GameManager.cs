@@ -1216,10 +1216,12 @@ public class GameManager : MonoBehaviour {
 					var data = JsonUtility.FromJson<ShareVirusData>(json);
 					if (data.code == 0) {
 						shareVirusResult = data.res;
-						// Gains are credited only after the reset POST returns, whatever the
-						// response is, so a repeated check is expected to report zero new gains.
+						// Gains are credited only once the reset POST succeeds, so a failed reset
+						// leaves them on the server for the next check rather than crediting them twice.
 						StartCoroutine(EzRestApi.Post(shareVirusResetUrl, result => {
-							OnShareVirusSucceeded();
+							if (JsonUtility.FromJson<ShareRewardData>(result).code == 0) {
+								OnShareVirusSucceeded();
+							}
 						}));
 					}
 				} catch (Exception e) {

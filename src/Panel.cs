@@ -24,7 +24,7 @@ public class Panel : MonoBehaviour, IPointerDownHandler
         }
 
         var panel = parent.transform.Find(name);
-        return panel != null;
+        return panel != null && panel.gameObject.activeSelf;
     }
 
     public static Panel Open(GameObject prefab, System.Action<string> onClick = null){

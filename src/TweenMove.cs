@@ -24,14 +24,15 @@ public class TweenMove : Tween
         // Offset mode moves by position rather than to it.
         if (this.offsetMode)
         {
+            Vector3 amount = this.position;
             if (this.useLossyScale)
             {
-                // Scales the stored field in place, so each replay compounds the scaling.
-                this.position.Scale(this.transform.lossyScale);
+                // Scales a copy, so each replay moves by the same amount.
+                amount.Scale(this.transform.lossyScale);
             }
 
             iTween.MoveBy(this.gameObject, iTween.Hash(
-                "amount", this.position,
+                "amount", amount,
                 "time", this.time,
                 "delay", this.delay,
                 "space", this.localSpace ? Space.Self : Space.World,

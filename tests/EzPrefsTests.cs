@@ -21,14 +21,18 @@ public class EzPrefsTests : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		File.Delete(prefsPath);
 	}
 
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void TypedValuesRoundTripThroughTheFile(bool encrypt)
+	[InlineData(false, "de-DE")]
+	public void TypedValuesRoundTripThroughTheFile(bool encrypt, string culture = "")
 	{
+		// A locale whose decimal separator is a comma must not break the comma-joined plain text.
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(culture);
 		var color = new Color(1f, 0.5f, 0.25f, 0.75f);
 		var v2 = new Vector2(3f, -1.5f);
 		var v3 = new Vector3(0.1f, 2f, -3.3f);

@@ -29,6 +29,9 @@ public class UiComponentTests : Play
 		Do("wait 2");
 		Assert.InRange(Fill, 0.2f, 0.35f);
 		Assert.Equal("2", Text("Canvas/RevivePanel/ReliveTime/Text"));
+		// A long frame that steps past a whole second still counts it down.
+		Find("Canvas/RevivePanel/ReliveTime/Circle").GetComponent<TweenFillAmount>().onValueUpdate.Invoke(0.19f);
+		Assert.Equal("1", Text("Canvas/RevivePanel/ReliveTime/Text"));
 	}
 
 	[Fact]
@@ -141,14 +144,22 @@ public class UiComponentTests : Play
 		loop.scale = new Vector3(2, 2, 1);
 		loop.time = 0.5f;
 		loop.loopType = iTween.LoopType.loop;
+		// By the world scale: each play moves the same scaled offset.
+		var scaled = Add<TweenMove>("scaled");
+		scaled.transform.localScale = new Vector3(2, 2, 1);
+		scaled.position = new Vector3(1, 0, 0);
+		scaled.offsetMode = true;
+		scaled.useLossyScale = true;
 		Do("wait 1.1");
 		Assert.Equal("(1.0, 3.0, 0.0)", At(by.transform.position));
 		Assert.Equal("(6.0, 5.0, 0.0)", At(local.transform.position));
 		Assert.Equal("(1.0, 0.0, 0.0)", At(world.transform.position));
 		loop.Stop();
-		Do("wait 1");
+		scaled.Play();
+		Do("wait 1.1");
+		Assert.Equal("(4.0, 0.0, 0.0)", At(scaled.transform.position));
 		log.Sort();
-		Assert.Equal(new[] { "by 1", "local 1", "loop 0.5", "loop 1", "world 1" }, log);
+		Assert.Equal(new[] { "by 1", "local 1", "loop 0.5", "loop 1", "scaled 1", "scaled 2.1", "world 1" }, log);
 	}
 
 	[Fact]
@@ -225,6 +236,7 @@ public class UiComponentTests : Play
 		rate.destoryOnClosed = false;
 		Do("send Canvas/RateForRewardPanel Close", "wait 0.1");
 		Assert.False(rate.gameObject.activeSelf);
+		Assert.False(Panel.IsOpened("RateForRewardPanel"));
 		Assert.Contains("scene: Home", Do("tap Escape", "wait 1", "show Canvas/Play"));
 		Do("click Canvas/Shop", "wait 1");
 		Do("click Canvas/CoinVideo", "click Canvas/Skins/purple", "click Canvas/NotEnoughCoin/InnerPanel/Button", "wait 0.5");
