@@ -7,13 +7,13 @@ using System.Collections;
 /// </summary>
 public abstract class Tween : MonoBehaviour
 {
-    #region Private Next
+    #region Private Fields
 
     private int playTimes = 0;
 
     #endregion
 
-    #region Public Next
+    #region Public Fields
 
     public bool playOnStart = true;
 
@@ -45,7 +45,7 @@ public abstract class Tween : MonoBehaviour
 
     #endregion
 
-    #region Unity Next
+    #region Unity Methods
 
     void Start ()
     {
@@ -64,7 +64,7 @@ public abstract class Tween : MonoBehaviour
 
     #endregion
 
-    #region Public Next
+    #region Public Methods
 
     public virtual void Play()
     {

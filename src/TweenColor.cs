@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TweenColor : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     public Color color = Color.white;
 
@@ -13,7 +13,7 @@ public class TweenColor : Tween
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.

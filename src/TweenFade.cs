@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TweenFade : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     public float alpha;
 
@@ -13,7 +13,7 @@ public class TweenFade : Tween
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.

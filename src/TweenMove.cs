@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TweenMove : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     public Vector3 position;
 
@@ -14,7 +14,7 @@ public class TweenMove : Tween
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TweenRotate : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     /// <summary>
     /// Target Euler angles, local when localSpace is set.
@@ -13,7 +13,7 @@ public class TweenRotate : Tween
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.

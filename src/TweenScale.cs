@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class TweenScale : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     public Vector3 scale = Vector3.one;
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.

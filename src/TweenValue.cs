@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public abstract class TweenValue<T> : Tween
 {
-    #region Public Next
+    #region Public Fields
 
     public T from;
 
@@ -14,7 +14,7 @@ public abstract class TweenValue<T> : Tween
 
     #endregion
 
-    #region Tween Next
+    #region Tween Methods
 
     /// <summary>
     /// Plays this tween.
@@ -42,7 +42,7 @@ public abstract class TweenValue<T> : Tween
 
     #endregion
 
-    #region Value Next
+    #region Value Methods
 
     /// <summary>
     /// Reached by iTween via SendMessage with the current value on every update.
