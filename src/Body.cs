@@ -72,7 +72,7 @@ public class Body : MonoBehaviour
 	/// </summary>
 	public static Body Create(Sprite sprite)
 	{
-		GameObject bodyGo = (GameObject)Object.Instantiate(GameManager.instance.bodyPrefab);
+		GameObject bodyGo = Object.Instantiate(GameManager.instance.bodyPrefab);
 		Body body = bodyGo.GetComponent<Body>();
 		body.sprite = sprite;
 
@@ -150,8 +150,7 @@ public class Body : MonoBehaviour
 	public float AngleOf(Transform target)
 	{
 		Vector2 v = target.position - this.transform.position;
-		float angle = GameUtil.Angle(v);
-		return angle;
+		return GameUtil.Angle(v);
 	}
 
 	/// <summary>
@@ -162,14 +161,12 @@ public class Body : MonoBehaviour
 	public float AngleTo(Transform target)
 	{
 		Vector2 v = target.position - transform.position;
-		float angle = GameUtil.Angle(velocity, v);
-		return angle;
+		return GameUtil.Angle(velocity, v);
 	}
 
 	public float AngleTo(Body body)
 	{
 		// Angle between the two headings, ignoring where the other body lies.
-		float angle = GameUtil.Angle(velocity, body.velocity);
-		return angle;
+		return GameUtil.Angle(velocity, body.velocity);
 	}
 }

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 public class CoinShare : MonoBehaviour
 {
-	 static UnityEngine.Events.UnityAction tu;
 	void Start()
 	{
 		Button button = GetComponent<Button>();

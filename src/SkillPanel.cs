@@ -12,7 +12,7 @@ public class SkillPanel : MonoBehaviour
         // clone.
         for (int i = 1; i < GameManager.instance.skillConfigs.Length; i++)
         {
-            SkillItem item = SkillItem.Create(firstItem, i);
+            SkillItem.Create(firstItem, i);
             w += GameManager.instance.skillItemWidth;
         }
 

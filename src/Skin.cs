@@ -31,10 +31,7 @@ public class Skin
 
         if (!IsRandom())
         {
-            string sn;
-
-            sn = config.name + "_head";
-            headSprite = GameManager.instance.skinSprites[sn];
+            headSprite = GameManager.instance.skinSprites[config.name + "_head"];
 
             bodySprites = new Sprite[config.bodySpriteCount];
             // Sprite keys are name_body for index 0 and name_body1, name_body2 and so on after
@@ -46,7 +43,6 @@ public class Skin
 
             for (int i = 1; i < bodySprites.Length; i++)
             {
-                sn = config.name + "_body" + i;
                 bodySprites[i] = GameManager.instance.skinSprites[config.name + "_body" + i];
             }
 

@@ -10,7 +10,7 @@ public class SkinPanel : MonoBehaviour
 
         for (int i = 1; i < GameManager.instance.skinConfigs.Length; i++)
         {
-            SkinItem item = SkinItem.Create(firstItem, i);
+            SkinItem.Create(firstItem, i);
             // Add a row's height each time a new row starts; the template's height already covers
             // the first row.
             if (i % GameManager.instance.numSkinColumns == 0)
