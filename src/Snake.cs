@@ -261,10 +261,10 @@ public class Snake : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		int num = GameController.GetInstance().FindFoods(head.transform.position, radius * scale, foodC2Ds);
+		int count = GameController.GetInstance().FindFoods(head.transform.position, radius * scale, foodC2Ds);
 		// The array holds only 10 colliders, so at most 10 foods are claimed per physics step.
-		num = Mathf.Min(num, foodC2Ds.Length);
-		for (int i = 0; i < num; ++i)
+		count = Mathf.Min(count, foodC2Ds.Length);
+		for (int i = 0; i < count; ++i)
 		{
 			Collider2D c2d = foodC2Ds[i];
 			var target = c2d.GetComponent<Food>();

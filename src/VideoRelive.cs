@@ -24,7 +24,7 @@ public class VideoRelive : MonoBehaviour
                 setStopEvent.Invoke();
                 // First callback runs when the reward is granted and revives; the second only
                 // closes the panel.
-                EzAds.ShowRewardedVideo(delegate(int __)
+                EzAds.ShowRewardedVideo(delegate(int amount)
                     {
                         GameController.GetInstance().Revive();
                         closeEvent.Invoke();
