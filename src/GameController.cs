@@ -1,4 +1,7 @@
-public class GameController : UnityEngine.MonoBehaviour
+using System.Collections;
+using UnityEngine;
+
+public class GameController : MonoBehaviour
 {
     private static GameController _instance;
 
@@ -14,7 +17,7 @@ public class GameController : UnityEngine.MonoBehaviour
 
     public int smartCount;
 
-    public UnityEngine.Transform leaderboard;
+    public Transform leaderboard;
 
     public int sneakLayer;
 
@@ -34,11 +37,11 @@ public class GameController : UnityEngine.MonoBehaviour
 
     public static GameController GetInstance()
     {
-        if (_instance == null) _instance = UnityEngine.Object.FindObjectOfType<GameController>();
+        if (_instance == null) _instance = FindObjectOfType<GameController>();
         return _instance;
     }
 
-    private static void InitIndices(System.Collections.ArrayList indices, int count, int start = 0)
+    private static void InitIndices(ArrayList indices, int count, int start = 0)
     {
         for (int i = start; i < start + count; i++) indices.Add(i);
     }
@@ -47,9 +50,9 @@ public class GameController : UnityEngine.MonoBehaviour
     /// Draws without replacement. Throws once the list is empty, so the name and skin lists must
     /// hold at least as many entries as snakes ever created.
     /// </summary>
-    private static int PickIndex(System.Collections.ArrayList indices)
+    private static int PickIndex(ArrayList indices)
     {
-        int index = UnityEngine.Random.Range(0, indices.Count);
+        int index = Random.Range(0, indices.Count);
         int value = (int)indices[index];
         indices.RemoveAt(index);
         return value;
@@ -58,14 +61,14 @@ public class GameController : UnityEngine.MonoBehaviour
     private void Start()
     {
         GoogleAnalyticsV4.instance.LogScreen("Game");
-        audioSource = GetComponent<UnityEngine.AudioSource>();
-        sneakLayer = UnityEngine.LayerMask.NameToLayer("Sneak");
-        borderLayer = UnityEngine.LayerMask.NameToLayer("Border");
-        foodLayerMask = UnityEngine.LayerMask.GetMask("Food");
+        audioSource = GetComponent<AudioSource>();
+        sneakLayer = LayerMask.NameToLayer("Sneak");
+        borderLayer = LayerMask.NameToLayer("Border");
+        foodLayerMask = LayerMask.GetMask("Food");
 
-        UnityEngine.Transform canvas = UnityEngine.GameObject.Find("Canvas").transform;
+        Transform canvas = GameObject.Find("Canvas").transform;
         snakeLayerMask = 0;
-        int bit = UnityEngine.LayerMask.NameToLayer("Snake0");
+        int bit = LayerMask.NameToLayer("Snake0");
         // Builds a mask of maxSnakes consecutive layers counting down from "Snake0": with Snake0
         // at layer 20 and maxSnakes 4, bits 20, 19, 18 and 17 are set. The layers below Snake0
         // must be reserved for snakes, or other layers join the mask.
@@ -73,12 +76,12 @@ public class GameController : UnityEngine.MonoBehaviour
         // Blocking means any snake layer or the border; food is never part of it.
         blockLayerMask = snakeLayerMask | (1 << borderLayer);
 
-        foodParent = UnityEngine.GameObject.Find("Foods").transform;
-        snakeParent = UnityEngine.GameObject.Find("Snakes").transform;
-        bulletParent = UnityEngine.GameObject.Find("Bullets").transform;
-        coinHintParent = UnityEngine.GameObject.Find("Canvas/CoinPanel").transform;
-        killsHintParent = UnityEngine.GameObject.Find("Canvas/KillsHints").transform;
-        comboHintParent = UnityEngine.GameObject.Find("Canvas/ComboHints").transform;
+        foodParent = GameObject.Find("Foods").transform;
+        snakeParent = GameObject.Find("Snakes").transform;
+        bulletParent = GameObject.Find("Bullets").transform;
+        coinHintParent = GameObject.Find("Canvas/CoinPanel").transform;
+        killsHintParent = GameObject.Find("Canvas/KillsHints").transform;
+        comboHintParent = GameObject.Find("Canvas/ComboHints").transform;
 
         Skin skin = GameManager.instance.playerSkin;
         // Skin indices start at 1, so config 0 is never handed to a computer snake; a count of N
@@ -120,9 +123,9 @@ public class GameController : UnityEngine.MonoBehaviour
         dirtyRecord = true;
     }
 
-    public Record CreateRecord(UnityEngine.Color color, string name, bool isPlayer)
+    public Record CreateRecord(Color color, string name, bool isPlayer)
     {
-        UnityEngine.GameObject go = UnityEngine.Object.Instantiate(recordObject);
+        GameObject go = Instantiate(recordObject);
         go.transform.SetParent(leaderboard, false);
         go.SetActive(true);
         go.name = name;
@@ -146,7 +149,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
     }
 
-    public Food CreateFood(UnityEngine.Vector2 position, float scale, UnityEngine.Color color)
+    public Food CreateFood(Vector2 position, float scale, Color color)
     {
         Food food = null;
         if (foodPool.Count > 0)
@@ -156,14 +159,14 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(GameManager.instance.foodPrefab);
+            GameObject go = Instantiate(GameManager.instance.foodPrefab);
             go.transform.parent = foodParent;
             food = go.GetComponent<Food>();
         }
         food.transform.position = position;
-        food.transform.localScale = new UnityEngine.Vector3(scale, scale, 1);
+        food.transform.localScale = new Vector3(scale, scale, 1);
         // Coin food keeps its sprite's own colour; only plain food is tinted.
-        if (!food.IsCoin()) food.GetComponent<UnityEngine.SpriteRenderer>().color = color;
+        if (!food.IsCoin()) food.GetComponent<SpriteRenderer>().color = color;
         food.scale = scale;
         return food;
     }
@@ -174,7 +177,7 @@ public class GameController : UnityEngine.MonoBehaviour
         // whatever layer it was moved to while in play.
         food.eater = null;
         food.owner = null;
-        food.gameObject.layer = UnityEngine.LayerMask.NameToLayer("Food");
+        food.gameObject.layer = LayerMask.NameToLayer("Food");
         food.gameObject.SetActive(false);
         foodPool.Push(food);
     }
@@ -199,7 +202,7 @@ public class GameController : UnityEngine.MonoBehaviour
         RecycleFood(food);
     }
 
-    public void GenerateCorpse(Snake owner, UnityEngine.Vector2 position, float scale, UnityEngine.Color color)
+    public void GenerateCorpse(Snake owner, Vector2 position, float scale, Color color)
     {
         Food food = CreateFood(position, scale, color);
         food.owner = owner;
@@ -211,7 +214,7 @@ public class GameController : UnityEngine.MonoBehaviour
         // At most one snake per frame, and only when a random point is clear, so a crowded arena
         // may spawn late.
         if (!GameManager.instance.playerOnly && snakes.Count < GameManager.instance.maxSnakes &&
-            FindBornPoint(out UnityEngine.Vector2 position))
+            FindBornPoint(out Vector2 position))
         {
             // Names and skins are never returned to their lists, even when snakes are reborn,
             // since reborn snakes keep their own.
@@ -241,7 +244,7 @@ public class GameController : UnityEngine.MonoBehaviour
                 // A dead player is not reborn here; WillGameOver runs every frame while the player
                 // stays dead, and only reborn after Restart sets restart.
                 if (snake == player) WillGameOver();
-                else if (FindBornPoint(out UnityEngine.Vector2 position))
+                else if (FindBornPoint(out Vector2 position))
                 {
                     snake.Reborn(position);
                 }
@@ -259,7 +262,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(GameManager.instance.bulletPrefab);
+            GameObject go = Instantiate(GameManager.instance.bulletPrefab);
             bullet = go.GetComponent<Bullet>();
             bullet.transform.SetParent(bulletParent);
         }
@@ -277,7 +280,7 @@ public class GameController : UnityEngine.MonoBehaviour
     {
         bullet.gameObject.SetActive(false);
         // Velocity and layer are reset so a reused bullet starts still and on the prefab's layer.
-        bullet.velocity = UnityEngine.Vector2.zero;
+        bullet.velocity = Vector2.zero;
         bullet.gameObject.layer = GameManager.instance.bulletPrefab.layer;
         bulletPool.Push(bullet);
     }
@@ -292,7 +295,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(GameManager.instance.coinHintPrefab);
+            GameObject go = Instantiate(GameManager.instance.coinHintPrefab);
             hint = go.GetComponent<CoinHint>();
             hint.transform.SetParent(coinHintParent, false);
         }
@@ -306,7 +309,7 @@ public class GameController : UnityEngine.MonoBehaviour
         coinHintPool.Push(coinHint);
     }
 
-    public void ShowKillsHint(string text, UnityEngine.Color color)
+    public void ShowKillsHint(string text, Color color)
     {
         KillsHint hint = null;
         if (killsHintPool.Count > 0)
@@ -316,7 +319,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(GameManager.instance.killsHintPrefab);
+            GameObject go = Instantiate(GameManager.instance.killsHintPrefab);
             hint = go.GetComponent<KillsHint>();
             hint.transform.SetParent(killsHintParent, false);
         }
@@ -341,7 +344,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(GameManager.instance.comboHintPrefab);
+            GameObject go = Instantiate(GameManager.instance.comboHintPrefab);
             hint = go.GetComponent<ComboHint>();
             hint.transform.SetParent(comboHintParent, false);
         }
@@ -372,7 +375,7 @@ public class GameController : UnityEngine.MonoBehaviour
         }
         else if (restart)
         {
-            if (FindBornPoint(out UnityEngine.Vector2 position))
+            if (FindBornPoint(out Vector2 position))
             {
                 player.Reborn(position);
                 restart = false;
@@ -416,7 +419,7 @@ public class GameController : UnityEngine.MonoBehaviour
         // The old skill component is removed before the new one is added, and the controller is
         // pointed at the new one so it never uses the destroyed one. The config name must match a
         // Skill type name GetType can resolve.
-        UnityEngine.Object.Destroy(player.skill);
+        Destroy(player.skill);
         player.skill = player.gameObject.AddComponent(System.Type.GetType(skillName)) as Skill;
         player.controller.skill = player.skill;
     }
@@ -445,7 +448,7 @@ public class GameController : UnityEngine.MonoBehaviour
         // and freezes the frame.
         while (true)
         {
-            if (FindBornPoint(out UnityEngine.Vector2 position))
+            if (FindBornPoint(out Vector2 position))
             {
                 player.Revive(position);
                 GameManager.instance.OnGameStart();
@@ -455,15 +458,15 @@ public class GameController : UnityEngine.MonoBehaviour
         }
     }
 
-    public bool FindBornPoint(out UnityEngine.Vector2 position)
+    public bool FindBornPoint(out Vector2 position)
     {
         position = GameManager.instance.RandomPosition();
         return FindBlock(position, GameManager.instance.bornDistance) == null;
     }
 
-    public UnityEngine.Vector2 FindBornPoint()
+    public Vector2 FindBornPoint()
     {
-        UnityEngine.Vector2 position;
+        Vector2 position;
         // Same unbounded retry as Revive; callers depend on a clear spot existing.
         while (!FindBornPoint(out position))
         {
@@ -471,41 +474,41 @@ public class GameController : UnityEngine.MonoBehaviour
         return position;
     }
 
-    public bool IsBorder(UnityEngine.GameObject obj)
+    public bool IsBorder(GameObject obj)
     {
         return obj.layer == borderLayer;
     }
 
-    public UnityEngine.Collider2D FindBlock(UnityEngine.Vector2 position, float radius, int layerMask = 0)
+    public Collider2D FindBlock(Vector2 position, float radius, int layerMask = 0)
     {
         // layerMask removes layers from the block set rather than selecting them, so 0 means check
         // all snakes and the border.
-        return UnityEngine.Physics2D.OverlapCircle(position, radius, blockLayerMask & ~layerMask);
+        return Physics2D.OverlapCircle(position, radius, blockLayerMask & ~layerMask);
     }
 
-    public UnityEngine.Collider2D FindBlock(UnityEngine.Vector2 pointA, UnityEngine.Vector2 pointB, int layerMask = 0)
+    public Collider2D FindBlock(Vector2 pointA, Vector2 pointB, int layerMask = 0)
     {
-        return UnityEngine.Physics2D.OverlapArea(pointA, pointB, blockLayerMask & ~layerMask);
+        return Physics2D.OverlapArea(pointA, pointB, blockLayerMask & ~layerMask);
     }
 
-    public int FindBlocks(UnityEngine.Vector2 position, float radius, UnityEngine.Collider2D[] c2ds, int layerMask = 0)
+    public int FindBlocks(Vector2 position, float radius, Collider2D[] c2ds, int layerMask = 0)
     {
-        return UnityEngine.Physics2D.OverlapCircleNonAlloc(position, radius, c2ds, blockLayerMask & ~layerMask);
+        return Physics2D.OverlapCircleNonAlloc(position, radius, c2ds, blockLayerMask & ~layerMask);
     }
 
-    public int FindBlocks(UnityEngine.Vector2 pointA, UnityEngine.Vector2 pointB, UnityEngine.Collider2D[] c2ds, int layerMask = 0)
+    public int FindBlocks(Vector2 pointA, Vector2 pointB, Collider2D[] c2ds, int layerMask = 0)
     {
-        return UnityEngine.Physics2D.OverlapAreaNonAlloc(pointA, pointB, c2ds, blockLayerMask & ~layerMask);
+        return Physics2D.OverlapAreaNonAlloc(pointA, pointB, c2ds, blockLayerMask & ~layerMask);
     }
 
-    public UnityEngine.Collider2D FindFood(UnityEngine.Vector2 position, float radius)
+    public Collider2D FindFood(Vector2 position, float radius)
     {
-        return UnityEngine.Physics2D.OverlapCircle(position, radius, foodLayerMask);
+        return Physics2D.OverlapCircle(position, radius, foodLayerMask);
     }
 
-    public int FindFoods(UnityEngine.Vector2 position, float radius, UnityEngine.Collider2D[] c2ds)
+    public int FindFoods(Vector2 position, float radius, Collider2D[] c2ds)
     {
-        return UnityEngine.Physics2D.OverlapCircleNonAlloc(position, radius, c2ds, foodLayerMask);
+        return Physics2D.OverlapCircleNonAlloc(position, radius, c2ds, foodLayerMask);
     }
 
     public void PlaySound(int index, float volumeScale = 1)
@@ -513,9 +516,9 @@ public class GameController : UnityEngine.MonoBehaviour
         GameManager.instance.PlaySound(index, volumeScale);
     }
 
-    public class ScoreComparer : System.Collections.IComparer
+    public class ScoreComparer : IComparer
     {
-        System.Collections.Comparer _comparer = new System.Collections.Comparer(System.Globalization.CultureInfo.CurrentCulture);
+        Comparer _comparer = new Comparer(System.Globalization.CultureInfo.CurrentCulture);
 
         public int Compare(object x, object y)
         {
@@ -529,26 +532,26 @@ public class GameController : UnityEngine.MonoBehaviour
         }
     }
 
-    private System.Collections.ArrayList snakes = new System.Collections.ArrayList();
+    private ArrayList snakes = new ArrayList();
 
-    private System.Collections.ArrayList skinIndices = new System.Collections.ArrayList();
-    private System.Collections.ArrayList nameIndices = new System.Collections.ArrayList();
-    private System.Collections.IComparer scoreComparer = new ScoreComparer();
-    private System.Collections.Stack foodPool = new System.Collections.Stack();
-    private System.Collections.Stack bulletPool = new System.Collections.Stack();
-    private System.Collections.Stack toastPool = new System.Collections.Stack();
-    private System.Collections.Stack coinHintPool = new System.Collections.Stack();
-    private System.Collections.Stack killsHintPool = new System.Collections.Stack();
-    private System.Collections.Stack comboHintPool = new System.Collections.Stack();
+    private ArrayList skinIndices = new ArrayList();
+    private ArrayList nameIndices = new ArrayList();
+    private IComparer scoreComparer = new ScoreComparer();
+    private Stack foodPool = new Stack();
+    private Stack bulletPool = new Stack();
+    private Stack toastPool = new Stack();
+    private Stack coinHintPool = new Stack();
+    private Stack killsHintPool = new Stack();
+    private Stack comboHintPool = new Stack();
 
-    private UnityEngine.AudioSource audioSource;
-    private UnityEngine.Transform foodParent;
-    private UnityEngine.Transform snakeParent;
-    private UnityEngine.Transform bulletParent;
-    private UnityEngine.Transform coinHintParent;
-    private UnityEngine.Transform killsHintParent;
-    private UnityEngine.Transform comboHintParent;
-    private UnityEngine.GameObject recordObject;
+    private AudioSource audioSource;
+    private Transform foodParent;
+    private Transform snakeParent;
+    private Transform bulletParent;
+    private Transform coinHintParent;
+    private Transform killsHintParent;
+    private Transform comboHintParent;
+    private GameObject recordObject;
 
     private float backTime;
 
