@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 12: the panels the remote config drives (job 13's promo check back from away); job 19: GameManager's calls reached by `send`.
+// The panels the remote config drives (and the promo check back from away); GameManager's calls reached by `send`.
 public class ConfigPanelTests : Play
 {
 	// two promos whose images are PNG files of this test

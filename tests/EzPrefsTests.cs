@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 14: EzPrefs stores typed values, plain or with key and value encrypted by EzCrypto, and
+// EzPrefs stores typed values, plain or with key and value encrypted by EzCrypto, and
 // reads them back (also after PlayerPrefs is reloaded from its file); malformed stored text is
 // logged and gives the default.
 public class EzPrefsTests : IDisposable

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6, 7 and 13: game over (revive, rate, interstitial, GameOverPanel), free trial, pause and resume.
+// Game over (revive, rate, interstitial, GameOverPanel), free trial, pause and resume.
 public class GameOverTests : Play
 {
 	GameManager gm;
@@ -134,7 +134,7 @@ public class GameOverTests : Play
 		Assert.Equal("35", ads);
 	}
 
-	// job 13 (and job 12's RateForRewardPanel): the time away decides a pending rating
+	// the time away decides a pending rating (also RateForRewardPanel's)
 	[Theory]
 	[InlineData(15, true)]
 	[InlineData(3, false)]

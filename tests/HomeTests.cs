@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 (nickname and modes), 11 (Home buttons), 16 (splash), 18 (languages).
+// The nickname and modes, Home's buttons, the splash, languages.
 public class HomeTests : Play
 {
 	[Fact]

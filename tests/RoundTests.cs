@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 3, 4, 5 and 17: a round, deaths and kills, skills, TestRigidBody.
+// A round, deaths and kills, skills, TestRigidBody.
 public class RoundTests : Play
 {
 	GameManager gm;

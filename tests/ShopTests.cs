@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8-10: the shop's skins and skills, coins; its click order, prices, grid and share gains.
+// The shop's skins and skills, coins; its click order, prices, grid and share gains.
 public class ShopTests : Play
 {
 	string Text(string path)

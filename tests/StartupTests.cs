@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 1: start-up, first and second launch.
+// Start-up, first and second launch.
 public class StartupTests : Play
 {
 	[Fact]

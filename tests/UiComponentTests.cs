@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 15: UI components, from the player and on objects of a scene the player started.
+// UI components, from the player and on objects of a scene the player started.
 public class UiComponentTests : Play
 {
 	List<string> log = new List<string>();
