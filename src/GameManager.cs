@@ -1097,7 +1097,7 @@ public class GameManager : MonoBehaviour {
 		Application.OpenURL(EzRemoteConfig.upgradeUrl);
 	}
 	#endregion
-	#region prefs
+	#region promotion data
 	[Serializable]
 	public class PromoRewardResult {
 		public bool complete;
